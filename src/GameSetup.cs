@@ -89,6 +89,7 @@ public class GameSetup : MonoBehaviour
         pauseActive = true;
         timeUp = false;
         goalAchievedCount = 0;
+        GamePlay.reachCount = 0;
         isCrashed = false;
         isLevelFinish = false;
         gameOver = false;

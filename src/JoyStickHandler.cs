@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class JoyStickHandler : MonoBehaviour
+{
+    // The mechanic carries a tyre.
+    public static bool istyreinhand;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerSelection : MonoBehaviour
+{
+    public static int SelectCount;
+}
