@@ -91,7 +91,7 @@ public static class Program
     static void Click(string method, string argument)
     {
         GameObject button = Engine.objects.FirstOrDefault(o => o.name == method.Replace("Pressed", ""));
-        foreach (MonoBehaviour script in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()))
+        foreach (MonoBehaviour script in Engine.Scripts())
         {
             MethodInfo info = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             if (info == null)

@@ -21,12 +21,12 @@ namespace UnityEngine
         public static readonly List<GameObject> objects = new List<GameObject>();
         public static bool quit;
 
-        static readonly List<string> names = new List<string>();
+        internal static readonly List<string> names = new List<string>();
         static readonly List<Action> builders = new List<Action>();
         static readonly List<Routine> routines = new List<Routine>();
         internal static int pending = -1;
         static double clock;
-        static KeyCode pressed, released;
+        internal static KeyCode pressed, released;
 
         public static void AddScene(string name, Action build)
         {
@@ -34,14 +34,8 @@ namespace UnityEngine
             builders.Add(build);
         }
 
-        internal static int SceneIndex(string name) => names.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
-        internal static int SceneCount => names.Count;
-        internal static string SceneName(int index) => names[index];
-
         // Holds the key down for the next frame; it reads as released in the frame after.
         public static void Press(KeyCode key) => pressed = key;
-        internal static bool Down(KeyCode key) => pressed == key;
-        internal static bool Up(KeyCode key) => released == key;
 
         // The host's input (a click, a trigger) comes after the scripts' Start and before Update.
         public static void Frame(float seconds, Action input = null)
@@ -65,8 +59,10 @@ namespace UnityEngine
                 Load();
         }
 
-        static IEnumerable<MonoBehaviour> Live() =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(s => s.enabled).ToArray();
+        // The scripts on objects active in the hierarchy.
+        public static MonoBehaviour[] Scripts() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray();
+
+        static IEnumerable<MonoBehaviour> Live() => Scripts().Where(s => s.enabled);
 
         static void Send(string message)
         {
@@ -82,7 +78,7 @@ namespace UnityEngine
             objects.Clear();
             routines.Clear();
             builders[Application.loadedLevel]();
-            foreach (MonoBehaviour script in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray())
+            foreach (MonoBehaviour script in Scripts())
                 Call(script, "Awake");
         }
 
@@ -161,9 +157,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => Engine.Down(key);
-        public static bool GetKeyDown(KeyCode key) => Engine.Down(key);
-        public static bool GetKeyUp(KeyCode key) => Engine.Up(key);
+        public static bool GetKey(KeyCode key) => Engine.pressed == key;
+        public static bool GetKeyDown(KeyCode key) => Engine.pressed == key;
+        public static bool GetKeyUp(KeyCode key) => Engine.released == key;
     }
 
     public static class Time
@@ -176,12 +172,12 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform;
         public static int loadedLevel { get; internal set; } = -1;
-        public static string loadedLevelName => Engine.SceneName(loadedLevel);
+        public static string loadedLevelName => Engine.names[loadedLevel];
 
         // The load completes at the end of the frame.
         public static void LoadLevel(int index)
         {
-            if (index < 0 || index >= Engine.SceneCount)
+            if (index < 0 || index >= Engine.names.Count)
                 Console.WriteLine("error: scene " + index + " is not in the build list");
             else
                 Engine.pending = index;
@@ -189,10 +185,11 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
-            if (Engine.SceneIndex(name) < 0)
+            int index = Engine.names.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
+            if (index < 0)
                 Console.WriteLine("error: scene '" + name + "' is not in the build list");
             else
-                Engine.pending = Engine.SceneIndex(name);
+                Engine.pending = index;
         }
 
         public static void OpenURL(string url) => Console.WriteLine("open url: " + url);
