@@ -1,6 +1,6 @@
 // The start: does the engine's part for the game's scripts. It builds the scenes of the build
 // list with the real scripts on them, loads scene 0 and hands the player's commands, one a line
-// on standard input, to the scripts, running a frame after each.
+// on standard input, to the scripts, each inside a frame.
 using System;
 using System.Globalization;
 using System.Linq;

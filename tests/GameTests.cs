@@ -135,7 +135,7 @@ public class GameTests
         Play("level1", "wait 1");
         Assert.False(Shown("btn_Play"));
         Play(null, "wait 2");
-        Assert.Equal(Program.Find("GameSetup").GetComponent<GameSetup>().statement, Part<UnityEngine.UI.Text>("levelInstruction").text);
+        Assert.Equal(Part<GameSetup>("GameSetup").statement, Part<UnityEngine.UI.Text>("levelInstruction").text);
         Play(null, "click btn_Play", "wait 1");
         Assert.False(Shown("missionStatementDialogue"));
         Assert.True(Shown("swipeSprite"));
