@@ -185,6 +185,7 @@ public class GameSetup : MonoBehaviour
                 _TimeAlarm.GetComponent<Image>().enabled = false;
                 timeUp = true;
                 adShow = false;
+                pauseActive = true;
 
                 audioSource.PlayOneShot(levelFail);
 
@@ -341,6 +342,7 @@ public class GameSetup : MonoBehaviour
 	}
 	public void btn_main()
 	{
+        Time.timeScale = 1;
         // Play the sound attached to the button.
         audioSource.PlayOneShot(buttonSound);
         Application.LoadLevel(0);
@@ -358,6 +360,7 @@ public class GameSetup : MonoBehaviour
 	}
     public void ChangeScene(int sceneNo)
     {
+        Time.timeScale = 1;
         // Play the sound attached to the button.
         audioSource.PlayOneShot(buttonSound);
         Application.LoadLevel(sceneNo);

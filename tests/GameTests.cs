@@ -166,6 +166,8 @@ public class GameTests
         Assert.True(Shown("timeUpDialogue"));
         Assert.Single(failed.Split('\n'), line => line == "sound: levelFailed");
         Assert.Single(failed.Split('\n'), line => line == "ad: showAd interstitialOnGpEnd");
+        Play(null, "key Escape");
+        Assert.False(Shown("pauseDialogue"));
     }
 
     [Fact]
